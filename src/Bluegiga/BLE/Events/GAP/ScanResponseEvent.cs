@@ -1,0 +1,9 @@
+namespace Bluegiga.BLE.Events.GAP 
+{
+    /// <summary>
+    /// Represents a delegate for ScanResponse events.
+    /// </summary>
+    /// <param name="sender">Source of this event.</param>
+    /// <param name="e">Event arguments for the event.</param>
+    public delegate void ScanResponseEventHandler(object sender, ScanResponseEventArgs e);
+}
