@@ -277,8 +277,9 @@ namespace BLEConsole {
 			Output.Log(Program.AppVersion + " build:" + e.build + " major:" + e.major + " minor: " + e.minor +
 			           " patch: " + e.patch + " ll_version: " + e.ll_version + " prot_ver: " + e.protocol_version + " hw: " + e.hw,
 				ErrorCodes.DebugLevel.Debug);
-			Output.WriteVersion(Program.AppVersion, true, false);
+			// The version tells the caller the dongle is ready, so it comes once the reset is done.
 			Reset();
+			Output.WriteVersion(Program.AppVersion, true, false);
 		}
 
 		public void GetVersion() {

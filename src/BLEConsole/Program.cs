@@ -53,12 +53,18 @@ namespace BLEConsole
 						args = text.Split(' ');
 						Output.WriteReceived(args.Length, text);
 					}
-					else quit = true;
+					else
+					{
+						// The end of standard input quits without running the last line again.
+						quit = true;
+						continue;
+					}
 				}
 				catch (IOException)
 				{
 					// Redirected stdin terminated - quit
 					quit = true;
+					continue;
 				}
 				try
 				{
@@ -90,7 +96,7 @@ namespace BLEConsole
 			var command = CommandManager.GetCommand(input);
 			// The command returns how many extra arguments it consumed; adding i + 1 gives the
 			// next index.
-			return command( input, args) + i + 1;
+			return command.Invoke(input, args) + i + 1;
 		}
 
 		public static Input ParseInput(string value)

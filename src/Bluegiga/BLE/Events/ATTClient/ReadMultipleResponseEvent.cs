@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Events.ATTClient
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void ReadMultipleResponseEventHandler(object sender, ReadMultipleResponseEventArgs e);
+
+    public class ReadMultipleResponseEventArgs : global::System.EventArgs
+    {
+    }
 }

@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Events.Attributes
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void UserReadRequestEventHandler(object sender, UserReadRequestEventArgs e);
+
+    public class UserReadRequestEventArgs : global::System.EventArgs
+    {
+    }
 }

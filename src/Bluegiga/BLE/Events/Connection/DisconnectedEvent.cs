@@ -6,4 +6,10 @@ namespace Bluegiga.BLE.Events.Connection
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void DisconnectedEventHandler(object sender, DisconnectedEventArgs e);
+
+    public class DisconnectedEventArgs : global::System.EventArgs
+    {
+        public byte connection { get; set; }
+        public ushort reason { get; set; }
+    }
 }

@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Events.Connection
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void FeatureIndEventHandler(object sender, FeatureIndEventArgs e);
+
+    public class FeatureIndEventArgs : global::System.EventArgs
+    {
+    }
 }

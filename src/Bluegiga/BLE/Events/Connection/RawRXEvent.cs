@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Events.Connection
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void RawRXEventHandler(object sender, RawRXEventArgs e);
+
+    public class RawRXEventArgs : global::System.EventArgs
+    {
+    }
 }

@@ -6,4 +6,11 @@ namespace Bluegiga.BLE.Events.Connection
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void StatusEventHandler(object sender, StatusEventArgs e);
+
+    public class StatusEventArgs : global::System.EventArgs
+    {
+        public byte connection { get; set; }
+        public byte flags { get; set; }
+        public byte[] address { get; set; }
+    }
 }

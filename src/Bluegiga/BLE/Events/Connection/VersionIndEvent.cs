@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Events.Connection
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void VersionIndEventHandler(object sender, VersionIndEventArgs e);
+
+    public class VersionIndEventArgs : global::System.EventArgs
+    {
+    }
 }

@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Events.GAP
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void ModeChangedEventHandler(object sender, ModeChangedEventArgs e);
+
+    public class ModeChangedEventArgs : global::System.EventArgs
+    {
+    }
 }

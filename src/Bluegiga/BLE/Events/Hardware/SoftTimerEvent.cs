@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Events.Hardware
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void SoftTimerEventHandler(object sender, SoftTimerEventArgs e);
+
+    public class SoftTimerEventArgs : global::System.EventArgs
+    {
+    }
 }

@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Events.SM
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void BondStatusEventHandler(object sender, BondStatusEventArgs e);
+
+    public class BondStatusEventArgs : global::System.EventArgs
+    {
+    }
 }

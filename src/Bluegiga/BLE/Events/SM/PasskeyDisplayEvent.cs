@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Events.SM
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void PasskeyDisplayEventHandler(object sender, PasskeyDisplayEventArgs e);
+
+    public class PasskeyDisplayEventArgs : global::System.EventArgs
+    {
+    }
 }

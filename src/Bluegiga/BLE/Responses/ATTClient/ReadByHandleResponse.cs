@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Responses.ATTClient
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void ReadByHandleEventHandler(object sender, ReadByHandleEventArgs e);
+
+    public class ReadByHandleEventArgs : global::System.EventArgs
+    {
+    }
 }

@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Responses.Attributes
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void UserReadResponseEventHandler(object sender, UserReadResponseEventArgs e);
+
+    public class UserReadResponseEventArgs : global::System.EventArgs
+    {
+    }
 }

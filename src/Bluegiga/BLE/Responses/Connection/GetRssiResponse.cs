@@ -6,4 +6,10 @@ namespace Bluegiga.BLE.Responses.Connection
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void GetRssiEventHandler(object sender, GetRssiEventArgs e);
+
+    public class GetRssiEventArgs : global::System.EventArgs
+    {
+        public byte connection { get; set; }
+        public sbyte rssi { get; set; }
+    }
 }

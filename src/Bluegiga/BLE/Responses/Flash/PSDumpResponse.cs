@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Responses.Flash
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void PSDumpEventHandler(object sender, PSDumpEventArgs e);
+
+    public class PSDumpEventArgs : global::System.EventArgs
+    {
+    }
 }

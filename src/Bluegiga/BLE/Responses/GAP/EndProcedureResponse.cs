@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Responses.GAP
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void EndProcedureEventHandler(object sender, EndProcedureEventArgs e);
+
+    public class EndProcedureEventArgs : global::System.EventArgs
+    {
+    }
 }

@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Responses.GAP
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void SetDirectedConnectableModeEventHandler(object sender, SetDirectedConnectableModeEventArgs e);
+
+    public class SetDirectedConnectableModeEventArgs : global::System.EventArgs
+    {
+    }
 }

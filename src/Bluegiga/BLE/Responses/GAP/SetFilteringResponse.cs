@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Responses.GAP
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void SetFilteringEventHandler(object sender, SetFilteringEventArgs e);
+
+    public class SetFilteringEventArgs : global::System.EventArgs
+    {
+    }
 }

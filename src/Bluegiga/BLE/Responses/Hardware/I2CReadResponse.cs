@@ -6,4 +6,8 @@ namespace Bluegiga.BLE.Responses.Hardware
     /// <param name="sender">Source of this event.</param>
     /// <param name="e">Event arguments for the event.</param>
     public delegate void I2CReadEventHandler(object sender, I2CReadEventArgs e);
+
+    public class I2CReadEventArgs : global::System.EventArgs
+    {
+    }
 }
