@@ -41,6 +41,7 @@ namespace BLEConsole.Tests
             rig.Send("CONNECT_HR");
             rig.Expect(@"^log\|trace\|0\|tx: 00 05 06 07 C8 00 C8 00 01\|$");
             rig.Expect(@"^log\|trace\|0\|rx: 80 ");
+            rig.Expect(@"^found\|hr\|");
             rig.Send("SET_LOG_LEVEL 3");
             rig.Expect(@"^log\|trace\|0\|received: SET_LOG_LEVEL\|$");
             rig.Send("CONNECT_SC");

@@ -98,6 +98,14 @@ namespace BLEConsole.Tests
             lock (records) return records.Skip(cursor).Where(x => Regex.IsMatch(x, pattern)).ToArray();
         }
 
+        /// <summary>
+        /// How many of all the records match the pattern.
+        /// </summary>
+        public int Sent(string pattern)
+        {
+            lock (records) return records.Count(x => Regex.IsMatch(x, pattern));
+        }
+
         public int Exit()
         {
             program.StandardInput.Close();
