@@ -85,6 +85,8 @@ namespace BLEConsole {
 				Output.Log("Port opened " + SerialPort.PortName, ErrorCodes.DebugLevel.Info);
 				IsAttached = true;
 
+				// The reset goes first, so that it cannot undo a command that follows the attach.
+				Reset();
 				GetVersion();
 			}
 			catch {
@@ -277,8 +279,6 @@ namespace BLEConsole {
 			Output.Log(Program.AppVersion + " build:" + e.build + " major:" + e.major + " minor: " + e.minor +
 			           " patch: " + e.patch + " ll_version: " + e.ll_version + " prot_ver: " + e.protocol_version + " hw: " + e.hw,
 				ErrorCodes.DebugLevel.Debug);
-			// The version tells the caller the dongle is ready, so it comes once the reset is done.
-			Reset();
 			Output.WriteVersion(Program.AppVersion, true, false);
 		}
 

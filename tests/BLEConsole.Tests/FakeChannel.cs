@@ -15,11 +15,11 @@ namespace BLEConsole.Tests
     {
         public readonly List<byte[]> Writes = new List<byte[]>();
         public byte Number => 0;
-        public event EventHandler<AttributeValueEventArgs> AttributeValue;
-        public event EventHandler<DisconnectedEventArgs> Disconnected;
+        public event EventHandler<AttributeValueEventArgs> AttributeValue { add { } remove { } }
+        public event EventHandler<DisconnectedEventArgs> Disconnected { add { } remove { } }
         public event EventHandler<FindInformationFoundEventArgs> FindInformationFound;
-        public event EventHandler<ProcedureCompletedEventArgs> ProcedureCompleted;
-        public event EventHandler<GetRssiEventArgs> RssiReceived;
+        public event EventHandler<ProcedureCompletedEventArgs> ProcedureCompleted { add { } remove { } }
+        public event EventHandler<GetRssiEventArgs> RssiReceived { add { } remove { } }
         public ushort InvokeFindInformationCommand(ushort start, ushort end) => 0;
         public ushort InvokeGAPConnectDirectCommand(Device device) => 0;
         public ushort InvokeGetRssiCommand() => 0;

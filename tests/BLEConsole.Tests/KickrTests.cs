@@ -122,7 +122,7 @@ namespace BLEConsole.Tests
 
             var records = Rig.Records(() => controlPoint.HandleReceive(new AttributeValueEventArgs {connection = 2, value = new byte[] {0x02, 0x43}}));
             Assert.Equal(SetParamsState.Init, controlPoint.ConfigState);
-            Assert.Empty(records.Where(x => !x.StartsWith("log|")));
+            Assert.DoesNotContain(records, x => !x.StartsWith("log|"));
 
             records = Rig.Records(() => controlPoint.HandleReceive(new AttributeValueEventArgs {connection = 2, value = new byte[] {0x02, 0x42}}));
             Assert.Equal(SetParamsState.Success, controlPoint.ConfigState);

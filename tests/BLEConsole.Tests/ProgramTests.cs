@@ -27,10 +27,11 @@ namespace BLEConsole.Tests
         [Fact]
         public void ArgumentCommandsRunBeforeInputLinesWhichAreAcknowledged()
         {
-            using var rig = new Rig().StartDongle().StartProgram("CONNECT_HR");
+            using var rig = new Rig().StartDongle("--sensors hr").StartProgram("CONNECT_HR");
             rig.Send("SEND_BEAT  QUIT");
             rig.Expect(@"^searching\|hr\|101\|\|$");
             rig.Expect(@"^ack\|3\|SEND_BEAT  QUIT\|$");
+            rig.Expect(@"^found\|hr\|");
         }
 
         [Fact]
