@@ -33,6 +33,11 @@ NAMES = {(0, 8): 'system get_info', (6, 1): 'gap set_mode', (6, 2): 'gap discove
          (4, 5): 'attclient attribute_write'}
 
 
+def meter_power(t):
+    """The power meter's power (W) at time t since the link opened."""
+    return round(200 + 40 * math.sin(2 * math.pi * t / 30))
+
+
 def u16(v):
     return struct.pack('<H', v)
 
@@ -101,6 +106,7 @@ class Sensor:
         self.cccs = {}      # value handle -> 1 notifications, 2 indications
         self.erg, self.target, self.power = False, 150, 150
         self.has_flywheel, self.spindown_enabled = 0, 0
+        self.torque, self.torque_revs = 0.0, 0     # power meter: accumulated torque (1/32 Nm), crank revolutions counted
 
     def measurement(self, now):
         """The measurement value at time t since the link opened."""
@@ -113,10 +119,13 @@ class Sensor:
             wheel_time = int(64000 + wheel / WHEEL_RATE * 1024) % 65536
             return struct.pack('<BIHHH', 0x03, wheel, wheel_time, crank % 65536, crank_time)
         if self.key == 'pw':
-            power = round(200 + 40 * math.sin(2 * math.pi * t / 30))
-            torque = int(t * 32 * 200 / (2 * math.pi * CRANK_RATE)) % 65536  # about 21 Nm, 1/32 Nm
+            # torque source: crank (flag bit 3); each crank revolution adds the torque of the power at that rate
+            for rev in range(self.torque_revs + 1, crank + 1):
+                self.torque += meter_power(rev / CRANK_RATE) * 32 / (2 * math.pi * CRANK_RATE)
+            self.torque_revs = crank
             wheel_time = int(63000 + wheel / WHEEL_RATE * 2048) % 65536
-            return struct.pack('<HhHIHHH', 0x0034, power, torque, wheel, wheel_time, crank % 65536, crank_time)
+            return struct.pack('<HhHIHHH', 0x003C, meter_power(t), int(self.torque) % 65536, wheel, wheel_time,
+                               crank % 65536, crank_time)
         if self.key == 'kickr':
             return struct.pack('<Hh', 0x0000, self.power)
         return u16(round(180 + 30 * math.sin(2 * math.pi * t / 30)))  # inride watts

@@ -53,6 +53,23 @@ namespace BLEConsole.Tests
             Assert.InRange(NextSpeed(rig), 29.7, 30.3);
         }
 
+        [Fact]
+        public void ReconnectStartsTheRevolutionCountsAnew()
+        {
+            using var rig = Rig.Ready("--sensors sc");
+            rig.Send("CONNECT_SC");
+            NextSpeed(rig);
+            rig.Trigger("drop");
+            rig.Expect(@"^found\|spcd\|");
+            for (var i = 0; i < 3; i++)
+            {
+                var record = rig.Expect(@"^spcd\|\d\|([\d.]+)\|(\d+)\|");
+                var speed = double.Parse(record.Groups[1].Value, CultureInfo.InvariantCulture);
+                var cadence = int.Parse(record.Groups[2].Value);
+                Assert.True((speed == 0 || speed is >= 29.7 and <= 30.3) && (cadence == 0 || cadence is >= 89 and <= 91), record.Value);
+            }
+        }
+
         static byte[] Measurement(uint wheelRevolutions, ushort wheelTime, ushort crankRevolutions, ushort crankTime) =>
             new byte[] {0x03}.Concat(System.BitConverter.GetBytes(wheelRevolutions)).Concat(System.BitConverter.GetBytes(wheelTime))
                 .Concat(System.BitConverter.GetBytes(crankRevolutions)).Concat(System.BitConverter.GetBytes(crankTime)).ToArray();

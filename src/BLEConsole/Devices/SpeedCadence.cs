@@ -11,8 +11,8 @@ namespace BLEConsole.Devices {
 	/// revolutions and last crank event time (UInt16 each, 1/1024 s).
 	/// </summary>
 	public class SpeedCadence : Device, IRequiresWheelCircumference {
-		private readonly RevolutionCounter wheel = new RevolutionCounter();
-		private readonly RevolutionCounter crank = new RevolutionCounter();
+		private RevolutionCounter wheel = new RevolutionCounter();
+		private RevolutionCounter crank = new RevolutionCounter();
 		private ushort wheelCircumference;
 
 		public override byte[] MeasurementCharacteristicUuid {
@@ -57,6 +57,12 @@ namespace BLEConsole.Devices {
 			wheelCircumference = value;
 		}
 
+		protected override void OnConnected() {
+			wheel = new RevolutionCounter();
+			crank = new RevolutionCounter();
+			base.OnConnected();
+		}
+
 		public override void OnAttributeReceived(IAttributeValueEventArgs e) {
 			if (e.atthandle != MeasurementAttHandle) {
 				return;
@@ -97,6 +103,11 @@ namespace BLEConsole.Devices {
 		private bool hasPrevious;
 
 		/// <summary>
+		/// Revolutions since the previous measurement; 0 for the first one.
+		/// </summary>
+		public uint RevolutionChange { get; private set; }
+
+		/// <summary>
 		/// Revolutions per minute since the previous measurement; null for the first one and when
 		/// the event time has not moved (no new revolution).
 		/// </summary>
@@ -107,6 +118,7 @@ namespace BLEConsole.Devices {
 			revolutions = newRevolutions;
 			eventTime = newEventTime;
 			hasPrevious = true;
+			RevolutionChange = hadPrevious ? revolutionChange : 0;
 
 			if (!hadPrevious || timeChange == 0) {
 				return null;
