@@ -35,9 +35,8 @@ namespace BLEConsole
 			// Exit code 5 means the dongle could not be attached.
 			if (!Dongle.IsAttached) return 5;
 
-			// Each call returns the index of the last consumed argument, and the loop's i++ steps
-			// past it.
-			for (var i = 0; i < args.Length; i = ProcessArguments(i, args), i++)
+			// Each call returns the index of the next argument, so the loop has no increment.
+			for (var i = 0; i < args.Length; i = ProcessArguments(i, args))
 			{
 			}
 
@@ -88,8 +87,9 @@ namespace BLEConsole
 		private static int ProcessArguments(int i, System.Collections.Generic.ICollection<string> argsRaw)
 		{
 			var args = argsRaw.Where(x => !string.IsNullOrEmpty(x)).ToArray();
-			// A line of only empty tokens returns the raw count, which ends the loop.
-			if (!args.Any()) return argsRaw.Count;
+			// Past the last non-empty token, such as after empty tokens from repeated spaces,
+			// returns the raw count, which ends the loop.
+			if (i >= args.Length) return argsRaw.Count;
 
 			var input = ParseInput(args[i]);
 			Output.Log("received: " + input, ErrorCodes.DebugLevel.Trace);

@@ -32,6 +32,15 @@ namespace BLEConsole.Tests
             rig.Expect(@"^searching\|hr\|101\|\|$");
             rig.Expect(@"^ack\|3\|SEND_BEAT  QUIT\|$");
             rig.Expect(@"^found\|hr\|");
+            Assert.Equal(0, rig.Sent("failed with exception"));
+        }
+
+        [Fact]
+        public void EachCommandInTheArgumentsRuns()
+        {
+            using var rig = new Rig().StartDongle().StartProgram("SET_LOG_LEVEL", "2", "QUIT");
+            rig.Expect(@"^log\|info\|0\|Port closed: ");
+            Assert.Equal(0, rig.WaitExit());
         }
 
         [Fact]
