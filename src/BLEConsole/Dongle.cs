@@ -161,7 +161,7 @@ namespace BLEConsole {
 		}
 
 		private static void ErrorReceivedHandler(object sender, SerialErrorReceivedEventArgs e) {
-			Output.Log((int) e.EventType.GetTypeCode(), e.ToString(), ErrorCodes.DebugLevel.Error);
+			Output.Log((int) e.EventType, e.EventType.ToString(), ErrorCodes.DebugLevel.Error);
 		}
 
 		private void GAPScanResponseEvent(object sender, ScanResponseEventArgs e) {
@@ -307,7 +307,7 @@ namespace BLEConsole {
 				}
 			}
 			catch (ManagementException e) {
-				PortMap.Add("0", "Error " + e.Message);
+				Output.Log("Error " + e.Message, ErrorCodes.DebugLevel.Error);
 			}
 		}
 
@@ -343,7 +343,8 @@ namespace BLEConsole {
 
 			Session.Devices.Add(device);
 
-			device.SearchHandle = Convert.ToByte(MinimumSearchHandle + Session.Devices.Count);
+			device.SearchHandle = Convert.ToByte(Enumerable.Range(MinimumSearchHandle + 1, Session.Devices.Count)
+				.First(x => Session.Devices.All(d => d.SearchHandle != x)));
 			if (device is IRequiresWheelCircumference) {
 				((IRequiresWheelCircumference) device).SetWheelCircumference(Session.WheelCircumferenceMM);
 			}

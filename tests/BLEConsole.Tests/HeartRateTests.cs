@@ -58,6 +58,18 @@ namespace BLEConsole.Tests
         }
 
         [Fact]
+        public void ASearchTakesAHandleThatNoOtherSearchHolds()
+        {
+            using var rig = Rig.Ready("--sensors hr");
+            rig.Send("CONNECT_SC");
+            rig.Send("CONNECT_PW");
+            rig.Send("DISCONNECT 101");
+            rig.Expect(@"^disconnected\|spcd\|101\|$");
+            rig.Send("CONNECT_HR");
+            rig.Expect(@"^searching\|hr\|101\|\|$");
+        }
+
+        [Fact]
         public void ADroppedLinkIsReportedAndReconnected()
         {
             using var rig = Rig.Ready("--sensors hr");
