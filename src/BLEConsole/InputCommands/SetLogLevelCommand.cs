@@ -6,7 +6,12 @@ namespace BLEConsole.InputCommands
     {
         protected override int Execute(Input input, string[] args)
         {
-            // Reads args[1] without a count check, so a missing level throws.
+            if (args.Length < 2)
+            {
+                Output.Log("Incorrect number of args: " + input, ErrorCodes.DebugLevel.Error);
+                return 0;
+            }
+
             Output.SetLogLevel(Convert.ToByte(args[1]));
             return 1;
         }
