@@ -49,11 +49,13 @@ namespace BLEConsole.Tests
         }
 
         [Fact]
-        public void SetBrakeResistancePutsTheTrainerInResistanceMode()
+        public void SetBrakeResistancePutsTheTrainerInResistanceModeWhateverTheCulture()
         {
-            var (rig, channel) = Connected();
-            using var _ = rig;
+            using var rig = new Rig().InCulture("de_DE.UTF-8").StartDongle("--sensors kickr").StartProgram("SET_LOG_LEVEL", "0");
+            rig.Send("CONNECT_KICKR");
+            var channel = rig.Expect(@"^found\|pw\|[^|]+\|(\d)\|").Groups[1].Value;
             rig.Send($"SET_BRAKE_RESISTANCE {channel} 0.25");
+            rig.Expect(@"^log\|trace\|0\|tx: 00 07 04 05 \w\w \w\w \w\w 03 40 FF 2F\|$");
             rig.Expect($@"^trainer_mode\|4\|{channel}\|$");
         }
 
@@ -112,6 +114,30 @@ namespace BLEConsole.Tests
 
             Assert.Equal(bytes, channel.Writes.Single());
             Assert.Equal(SetParamsState.Init, controlPoint.ConfigState);
+        }
+
+        class TimingOut : CyclingPowerKickrControlPoint
+        {
+            public TimingOut(FakeChannel channel) : base(channel, 7) { }
+            public void TimeOut() => OnResponseTimeout(null, null);
+        }
+
+        [Fact]
+        public void ACommandAnsweredAfterRetriesLeavesTheNextOneAllItsRetries()
+        {
+            var channel = new FakeChannel();
+            var controlPoint = new TimingOut(channel);
+            Rig.Records(() =>
+            {
+                controlPoint.SetLoad(250);
+                controlPoint.TimeOut();
+                controlPoint.TimeOut();
+                controlPoint.HandleReceive(new AttributeValueEventArgs {connection = 2, value = new byte[] {0x02, 0x42}});
+                controlPoint.SetStandardMode(CyclingPowerTypes.TrainerLevel.Level3);
+                for (var i = 0; i < 3; i++) controlPoint.TimeOut();
+                controlPoint.StopResponseTimer();
+            });
+            Assert.Equal(4, channel.Writes.Count(x => x[0] == 0x41));
         }
 
         [Fact]

@@ -21,8 +21,18 @@ namespace BLEConsole.Tests
         readonly List<string> records = new List<string>();
         int cursor;
         Process dongle, program;
+        string culture;
 
         public string KeyLog => Path.Combine(dir, "keys.log");
+
+        /// <summary>
+        /// Starts the processes under that culture (LC_ALL).
+        /// </summary>
+        public Rig InCulture(string name)
+        {
+            culture = name;
+            return this;
+        }
 
         public Rig StartDongle(string options = "")
         {
@@ -133,6 +143,7 @@ namespace BLEConsole.Tests
             };
             info.Environment["BLE_SERIAL_BY_ID"] = dir;
             info.Environment["USER32_STUB_LOG"] = KeyLog;
+            if (culture != null) info.Environment["LC_ALL"] = culture;
             var process = Process.Start(info);
             process.StandardInput.AutoFlush = true;
             process.BeginErrorReadLine();

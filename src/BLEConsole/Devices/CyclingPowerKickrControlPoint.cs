@@ -62,9 +62,9 @@ namespace BLEConsole.Devices
                 }
                 else
                 {
-                    // The counter is reset only here, when the command is abandoned. ConfigState
-                    // stays Init, so a later timeout before a new reply starts a fresh round of
-                    // retries for the same LastCommand.
+                    // The counter is reset here, when the command is abandoned, and by each new
+                    // command. ConfigState stays Init, so a later timeout before a new reply starts
+                    // a fresh round of retries for the same LastCommand.
                     _commandRetries = 0;
                     Output.Log(389, "Command To Kickr Failed: " + LastCommand, ErrorCodes.DebugLevel.Error);
                 }
@@ -78,8 +78,10 @@ namespace BLEConsole.Devices
         public void SetLoad(ushort watts)
         {
             // Init has to be set before the write, so a timeout that fires after this write is
-            // retried. Each public setter below follows the same order.
+            // retried, and a new command gets all its retries. Each public setter below follows
+            // the same order.
             ConfigState = SetParamsState.Init;
+            _commandRetries = 0;
             TrainerSetErgMode(watts);
         }
 
@@ -87,12 +89,14 @@ namespace BLEConsole.Devices
         {
 
             ConfigState = SetParamsState.Init;
+            _commandRetries = 0;
             TrainerInitSpindown();
         }
 
         public void SetStandardMode(CyclingPowerTypes.TrainerLevel eLevel)
         {
             ConfigState = SetParamsState.Init;
+            _commandRetries = 0;
             TrainerSetStandardMode(eLevel);
         }
 
@@ -105,6 +109,7 @@ namespace BLEConsole.Devices
         public void SetResistanceMode(float fpScale)
         {
             ConfigState = SetParamsState.Init;
+            _commandRetries = 0;
             TrainerSetResistanceMode(fpScale);
         }
 

@@ -1,5 +1,6 @@
 using BLEConsole.Devices;
 using System;
+using System.Globalization;
 using System.Linq;
 
 namespace BLEConsole.InputCommands
@@ -69,7 +70,7 @@ namespace BLEConsole.InputCommands
                 return 0;
             }
 
-            SetBrakeResistance(Convert.ToByte(args[1]), Convert.ToSingle(args[2]));
+            SetBrakeResistance(Convert.ToByte(args[1]), Convert.ToSingle(args[2], CultureInfo.InvariantCulture));
 
             return 2;
         }
