@@ -44,7 +44,7 @@ namespace BLEConsole {
 			Session = new Session();
 
 			SerialPort = new SerialPort {
-				Handshake = Handshake.RequestToSend, BaudRate = 115200, DataBits = 8, StopBits = StopBits.One, Parity = Parity.None
+				Handshake = Handshake.RequestToSend, BaudRate = SerialConfiguration.BaudRate, DataBits = 8, StopBits = StopBits.One, Parity = Parity.None
 			};
 			SerialPort.DataReceived += DataReceivedHandler;
 			SerialPort.ErrorReceived += ErrorReceivedHandler;
@@ -77,8 +77,8 @@ namespace BLEConsole {
 			}
 
 			SerialPort.PortName = PortMap.First().Key;
-			SerialPort.ReadTimeout = 1000;
-			SerialPort.WriteTimeout = 1000;
+			SerialPort.ReadTimeout = SerialConfiguration.ReadTimeout;
+			SerialPort.WriteTimeout = SerialConfiguration.WriteTimeout;
 
 			try {
 				SerialPort.Open();
@@ -269,7 +269,8 @@ namespace BLEConsole {
 					device.Name = DiscoveredDevices[id].Name;
 					device.State = DeviceState.Connecting;
 					device.AddressType = e.address_type;
-					SendCommand(Bglib.BLECommandGAPConnectDirect(e.sender, e.address_type, 60, 76, 500, 0));
+					SendCommand(Bglib.BLECommandGAPConnectDirect(e.sender, e.address_type, ConnectionParameters.IntervalMinimum,
+						ConnectionParameters.IntervalMaximum, ConnectionParameters.DefaultTimeout, ConnectionParameters.Latency));
 					State = DongleState.Connecting;
 				}
 			}
@@ -355,7 +356,8 @@ namespace BLEConsole {
 				device.Id = deviceId;
 				device.AddressType = addressType;
 				SendCommand(Bglib.BLECommandGAPConnectDirect(
-						Helper.HexStringToByteArray(device.Id), device.AddressType, 60, 76, 500, 0));
+						Helper.HexStringToByteArray(device.Id), device.AddressType, ConnectionParameters.IntervalMinimum,
+						ConnectionParameters.IntervalMaximum, ConnectionParameters.DefaultTimeout, ConnectionParameters.Latency));
 				State = DongleState.Connecting;
 			}
 			else if (State == DongleState.StandBy) {

@@ -36,7 +36,7 @@ namespace BLEConsole.Devices
         /// </summary>
         protected override void OnResponseTimeout(object source, ElapsedEventArgs e)
         {
-            Output.Log(389, "Response Timeout", ErrorCodes.DebugLevel.Error);
+            Output.Log((int) ErrorCodes.Code.Timeout, "Response Timeout", ErrorCodes.DebugLevel.Error);
 
             // On the Kickr, when configuring the load periodically it does not automatically
             // switch back to "Success", but stays on Init, meaning the entire
@@ -66,7 +66,7 @@ namespace BLEConsole.Devices
                     // command. ConfigState stays Init, so a later timeout before a new reply starts
                     // a fresh round of retries for the same LastCommand.
                     _commandRetries = 0;
-                    Output.Log(389, "Command To Kickr Failed: " + LastCommand, ErrorCodes.DebugLevel.Error);
+                    Output.Log((int) ErrorCodes.Code.Timeout, "Command To Kickr Failed: " + LastCommand, ErrorCodes.DebugLevel.Error);
                 }
             }
         }
