@@ -21,7 +21,7 @@ import tty
 
 LINK_NAME = 'usb-Bluegiga_Low_Energy_Dongle_1-if00'
 PRIMARY, CHAR_DECL, CCC = b'\x00\x28', b'\x03\x28', b'\x02\x29'
-WIDE_ERR, NOT_CONNECTED = 0x0181, 0x0186
+WRONG_STATE, NOT_CONNECTED = 0x0181, 0x0186
 LOCAL_TERMINATED, LINK_TIMEOUT = 0x0216, 0x0208
 WHEEL_RATE = 30 / 3.6 / 2.096   # wheel revolutions per second at 30 km/h on a 2096 mm wheel
 CRANK_RATE = 90 / 60.0          # crank revolutions per second at 90 rpm
@@ -226,7 +226,7 @@ class Stub:
             busy = self.discovering or bool(self.pending)
             self.discovering = False
             self.pending.clear()
-            self.respond(6, 4, 'H', 0 if busy else WIDE_ERR)
+            self.respond(6, 4, 'H', 0 if busy else WRONG_STATE)
         elif (cls, cid) == (6, 3):
             self.connect_direct(p[:6], p[6], now)
         elif cls == 3 and cid in (0, 1):
@@ -272,7 +272,7 @@ class Stub:
                                        or any(s is sensor for s, _ in self.pending.values()))
         handle = self.free_handle()
         if busy or handle is None:
-            self.respond(6, 3, 'HB', WIDE_ERR, 0)
+            self.respond(6, 3, 'HB', WRONG_STATE, 0)
             return
         self.respond(6, 3, 'HB', 0, handle)
         # an unknown address waits for ever (until end_procedure), as the real dongle does

@@ -148,13 +148,13 @@ namespace BLEConsole {
 		}
 
 		public void Disconnect(byte connection) {
-			Func<Device, bool> y = x => x.SearchHandle == connection;
+			Func<Device, bool> matches = x => x.SearchHandle == connection;
 			if (connection <= MinimumSearchHandle) {
-				y = x => x.Channel != null && x.Channel.Number == connection;
+				matches = x => x.Channel != null && x.Channel.Number == connection;
 				SendCommand(Bglib.BLECommandConnectionDisconnect(connection));
 			}
 
-			foreach (var device in Session.Devices.Where(y).ToList()) {
+			foreach (var device in Session.Devices.Where(matches).ToList()) {
 				device.Disconnect();
 				Session.Devices.Remove(device);
 			}
@@ -294,11 +294,11 @@ namespace BLEConsole {
 			try {
 				using (var searcher = new ManagementObjectSearcher("SELECT * FROM Win32_SerialPort")) {
 					foreach (var o in searcher.Get()) {
-						var search = (ManagementObject) o;
+						var port = (ManagementObject) o;
 
-						if (search["Caption"].ToString().Contains("Bluegiga")) {
-							PortMap.Add(String.Format("{0}", search["DeviceID"]),
-								String.Format("{0} - {1}", search["DeviceID"], search["Caption"]));
+						if (port["Caption"].ToString().Contains("Bluegiga")) {
+							PortMap.Add(String.Format("{0}", port["DeviceID"]),
+								String.Format("{0} - {1}", port["DeviceID"], port["Caption"]));
 						}
 					}
 				}

@@ -31,25 +31,25 @@ namespace BLEConsole
 		static void WriteSpeedCadence(double speedKm, int cadence, float odometer, float tempurature, IChannel channel, int signalEfficiency)
 		{
 			// An efficiency of -1 prints as "--" so the field is never empty.
-			string e = signalEfficiency == -1 ? "--" : signalEfficiency.ToString("F0");
+			string efficiency = signalEfficiency == -1 ? "--" : signalEfficiency.ToString("F0");
 			// A missing channel prints as -1; speed and cadence use invariant culture so a decimal
 			// comma never splits a field.
-			WriteMessage("spcd",(channel?.Number ?? -1).ToString(CultureInfo.InvariantCulture),speedKm.ToString(CultureInfo.InvariantCulture),cadence.ToString(CultureInfo.InvariantCulture),e.ToString(CultureInfo.InvariantCulture),odometer.ToString("F1"),tempurature.ToString("F1"));
+			WriteMessage("spcd",(channel?.Number ?? -1).ToString(CultureInfo.InvariantCulture),speedKm.ToString(CultureInfo.InvariantCulture),cadence.ToString(CultureInfo.InvariantCulture),efficiency,odometer.ToString("F1"),tempurature.ToString("F1"));
 		}
 
 		public static void WritePower(string watts, string speed, string cadence, string torque, IChannel channel, int signalEfficiency)
 		{
-			string e = signalEfficiency == -1 ? "--" : signalEfficiency.ToString("F0");
-			WriteMessage("power", (channel?.Number ?? -1).ToString(CultureInfo.InvariantCulture), watts, speed, cadence, torque, e);
+			string efficiency = signalEfficiency == -1 ? "--" : signalEfficiency.ToString("F0");
+			WriteMessage("power", (channel?.Number ?? -1).ToString(CultureInfo.InvariantCulture), watts, speed, cadence, torque, efficiency);
 		}
 
 		static void WriteHeartRate(ushort rate, IChannel channel, int signalEfficiency, bool sensorContactSupported, bool sensorContactDetected)
 		{
 			// A rate above 250 is logged at Info level instead of being written as a heart record.
-			var e = signalEfficiency == -1 ? "--" : signalEfficiency.ToString("F0");
+			var efficiency = signalEfficiency == -1 ? "--" : signalEfficiency.ToString("F0");
 			if (ValidHeartRate(rate))
 			{
-				WriteMessage("heart", (channel?.Number ?? -1).ToString(CultureInfo.InvariantCulture), rate.ToString(CultureInfo.InvariantCulture), e.ToString(CultureInfo.InvariantCulture), sensorContactSupported ? "1" : "0", sensorContactDetected ? "1" : "0");
+				WriteMessage("heart", (channel?.Number ?? -1).ToString(CultureInfo.InvariantCulture), rate.ToString(CultureInfo.InvariantCulture), efficiency, sensorContactSupported ? "1" : "0", sensorContactDetected ? "1" : "0");
 				return;
 			}
 			Log("Invalid hr value: " + rate, ErrorCodes.DebugLevel.Info);
@@ -174,10 +174,10 @@ namespace BLEConsole
 		{
 			// Relies on DebugLevel values being ordered by severity.
 			if (level < _debugLevel) return;
-			var l = Enum.GetName(typeof(ErrorCodes.DebugLevel), level);
+			var levelName = Enum.GetName(typeof(ErrorCodes.DebugLevel), level);
 			// A value with no enum name is dropped silently.
-			if (l == null) return;
-			WriteMessage("log", l.ToLowerInvariant(), code.ToString(CultureInfo.InvariantCulture), errorMsg);
+			if (levelName == null) return;
+			WriteMessage("log", levelName.ToLowerInvariant(), code.ToString(CultureInfo.InvariantCulture), errorMsg);
 		}
 
 		public static void WriteReceived(int argCount, string message)
