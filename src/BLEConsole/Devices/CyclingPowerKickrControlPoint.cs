@@ -282,13 +282,11 @@ namespace BLEConsole.Devices
                     UInt16 ui16RateOfDecel = Helper.ToUInt16(e.value, ref iIndex);
                     // The raw sample value.
                     UInt16 ui16DecelRawValue = Helper.ToUInt16(e.value, ref iIndex);
-                    UInt16 iSpindownTime = ui16DeceleratingTimeMS;
                     // Decodes the rate as raw/100 - 300. For example, a raw value of 31000 gives
                     // 310.0 - 300 = 10.0.
                     Single dRateOfDecel = ((float)(ui16RateOfDecel / 100.0) - 300);
-                    UInt16 iDecelRawValue = ui16DecelRawValue;
 
-                    Output.WriteTrainerSpindown(iSpindownTime, dRateOfDecel, iDecelRawValue, e.connection);
+                    Output.WriteTrainerSpindown(ui16DeceleratingTimeMS, dRateOfDecel, ui16DecelRawValue, e.connection);
 
 
                     break;
